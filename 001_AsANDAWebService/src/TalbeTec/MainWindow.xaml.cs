@@ -19,6 +19,7 @@ using System.IO;
 using Microsoft.Win32;
 using System.Text;
 using System.Runtime.InteropServices;
+using TortaLix;
 
 namespace TalbeTec
 {
