@@ -6,6 +6,7 @@ using System.Windows;
 using Microsoft.Win32;
 using System.Management;
 using System.Security.Principal;
+using TortaLix;
 
 namespace IxreLin
 {

@@ -210,4 +210,12 @@ namespace IxreLin.com.briveria.apservice {
             }
         }
     }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.17929")]
+    public delegate void SaveSWDataCompletedEventHandler(object sender, SaveSWDataCompletedEventArgs e);
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.17929")]
+    public delegate void SaveClientDataCompletedEventHandler(object sender, SaveClientDataCompletedEventArgs e);
 }
