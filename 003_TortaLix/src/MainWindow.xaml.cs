@@ -97,6 +97,8 @@ namespace TortaLix
             bool bSuccess = true;
             try
             {
+                bSuccess = e.Error == null && !e.Cancelled;
+                if (bSuccess) File.Copy(szCurrentPath + "\\" + _IdxFileTempName, szCurrentPath + "\\" + _IdxFileName, true);
             }
             catch (Exception err)
             {
