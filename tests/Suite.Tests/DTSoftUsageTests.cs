@@ -1,23 +1,26 @@
+extern alias TortaLixExe;
 using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
-using AsANDAWebService.com.briveria.apservice;
 using Xunit;
+using AgService = AsANDAWebService.com.briveria.apservice.DTSoftUsage;
+using ClientService = IxreLin.com.briveria.apservice.DTSoftUsage;
+using MonitorService = TortaLixExe::TortaLix.com.briveria.apservice.DTSoftUsage;
 
 namespace Suite.Tests
 {
+    /// <summary>
+    /// Each part's DTSoftUsage proxy against a listener on 127.0.0.1 that serves one reply and keeps
+    /// the SOAPAction and the request that reached it.
+    /// </summary>
     public class DTSoftUsageTests
     {
-        private const string Reply =
-            "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
-            + "<SaveAGDataResponse xmlns=\"http://briveria.com/\"><SaveAGDataResult>&lt;STATUS&gt;SUCCESS&lt;/STATUS&gt;</SaveAGDataResult></SaveAGDataResponse>"
-            + "</soap:Body></soap:Envelope>";
+        private const string Success = "<STATUS>SUCCESS</STATUS>";
 
-        [Fact]
-        public async Task SaveAGDataSendsTheInstallTagAndReturnsTheReply()
+        private static async Task<(string Action, string Request, string Result)> Call(string method, Func<string, string> send)
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -33,7 +36,10 @@ namespace Suite.Tests
                 HttpListenerContext context = listener.GetContext();
                 action = context.Request.Headers["SOAPAction"];
                 using (StreamReader reader = new StreamReader(context.Request.InputStream)) request = reader.ReadToEnd();
-                byte[] reply = Encoding.UTF8.GetBytes(Reply);
+                byte[] reply = Encoding.UTF8.GetBytes(
+                    "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
+                    + "<" + method + "Response xmlns=\"http://briveria.com/\"><" + method + "Result>" + WebUtility.HtmlEncode(Success)
+                    + "</" + method + "Result></" + method + "Response></soap:Body></soap:Envelope>");
                 context.Response.ContentType = "text/xml; charset=utf-8";
                 context.Response.OutputStream.Write(reply, 0, reply.Length);
                 context.Response.Close();
@@ -41,24 +47,55 @@ namespace Suite.Tests
 
             try
             {
-                DTSoftUsage service = new DTSoftUsage();
-                service.Url = "http://127.0.0.1:" + port + "/dtsoftusage.asmx";
-                string result = service.SaveAGData("YOUR_SERVICE_KEY", "YOUR_PROJECT_KEY", "4C4C4544-0042", "1.00.01", "0004",
-                    new DateTime(2026, 12, 18, 9, 30, 0), new DateTime(2026, 11, 2, 10, 20, 30), "SN-77", "001A2B3C4D5E", "MotherBoard");
+                string result = send("http://127.0.0.1:" + port + "/dtsoftusage.asmx");
                 await server;
-
-                Assert.Equal("<STATUS>SUCCESS</STATUS>", result);
-                Assert.Equal("\"http://briveria.com/SaveAGData\"", action);
-                Assert.Contains("<SaveAGData xmlns=\"http://briveria.com/\">", request);
-                Assert.Contains("<UUID>4C4C4544-0042</UUID>", request);
-                Assert.Contains("<Version>1.00.01</Version><Code>0004</Code>", request);
-                Assert.Contains("<TagTime>2026-11-02T10:20:30</TagTime>", request);
-                Assert.Contains("<SerialNumber>SN-77</SerialNumber><MAC>001A2B3C4D5E</MAC><ModelFamily>MotherBoard</ModelFamily>", request);
+                Assert.Equal("\"http://briveria.com/" + method + "\"", action);
+                Assert.Contains("<" + method + " xmlns=\"http://briveria.com/\">", request);
+                return (action, request, result);
             }
             finally
             {
                 listener.Close();
             }
+        }
+
+        [Fact]
+        public async Task SaveAGDataSendsTheInstallTagAndReturnsTheReply()
+        {
+            var call = await Call("SaveAGData", url => new AgService { Url = url }.SaveAGData("YOUR_SERVICE_KEY", "YOUR_PROJECT_KEY",
+                "4C4C4544-0042", "1.00.01", "0004", new DateTime(2026, 12, 18, 9, 30, 0), new DateTime(2026, 11, 2, 10, 20, 30),
+                "SN-77", "001A2B3C4D5E", "MotherBoard"));
+
+            Assert.Equal(Success, call.Result);
+            Assert.Contains("<UUID>4C4C4544-0042</UUID>", call.Request);
+            Assert.Contains("<Version>1.00.01</Version><Code>0004</Code>", call.Request);
+            Assert.Contains("<TagTime>2026-11-02T10:20:30</TagTime>", call.Request);
+            Assert.Contains("<SerialNumber>SN-77</SerialNumber><MAC>001A2B3C4D5E</MAC><ModelFamily>MotherBoard</ModelFamily>", call.Request);
+        }
+
+        [Fact]
+        public async Task SaveClientDataSendsTheDeclinedAnswerAndReturnsTheReply()
+        {
+            var call = await Call("SaveClientData", url => new ClientService { Url = url }.SaveClientData("YOUR_PID", "YOUR_PASSWORD",
+                "BSN-1234", "Notebook", "Model X", "Windows 10 Pro", "en-US", new DateTime(2026, 12, 18, 9, 30, 0), false));
+
+            Assert.Equal(Success, call.Result);
+            Assert.Contains("<PID>YOUR_PID</PID><PPW>YOUR_PASSWORD</PPW><MachineID>BSN-1234</MachineID><ModelFamily>Notebook</ModelFamily>", call.Request);
+            Assert.Contains("<ModelName>Model X</ModelName><OS>Windows 10 Pro</OS><Locale>en-US</Locale>", call.Request);
+            Assert.Contains("<ReturnStatus>false</ReturnStatus>", call.Request);
+        }
+
+        [Fact]
+        public async Task SaveSWDataEZSendsAMonthsUsageAndReturnsTheReply()
+        {
+            // The values that Upload reads from Log\Editor_2026-11.ini.
+            var call = await Call("SaveSWDataEZ", url => new MonitorService { Url = url }.SaveSWDataEZ("YOUR_PID", "YOUR_PASSWORD",
+                "BSN-1234", "Editor", "2.1.0", 12, 340, false, true, new DateTime(2026, 11, 1), 2, "", "7"));
+
+            Assert.Equal(Success, call.Result);
+            Assert.Contains("<MachineID>BSN-1234</MachineID><SWID>Editor</SWID><SWVersion>2.1.0</SWVersion>", call.Request);
+            Assert.Contains("<UseCount>12</UseCount><UseTimes>340</UseTimes><Initial>false</Initial><Remove>true</Remove>", call.Request);
+            Assert.Contains("<RecordMonth>2026-11-01T00:00:00</RecordMonth><Notice>2</Notice><MAC /><CheckCount>7</CheckCount>", call.Request);
         }
     }
 }
