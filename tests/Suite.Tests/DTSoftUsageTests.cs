@@ -14,13 +14,13 @@ namespace Suite.Tests
 {
     /// <summary>
     /// Each part's DTSoftUsage proxy against a listener on 127.0.0.1 that serves one reply and keeps
-    /// the SOAPAction and the request that reached it.
+    /// the SOAPAction and the request that reached it; each call must return the reply's result string.
     /// </summary>
     public class DTSoftUsageTests
     {
         private const string Success = "<STATUS>SUCCESS</STATUS>";
 
-        private static async Task<(string Action, string Request, string Result)> Call(string method, Func<string, string> send)
+        private static async Task<string> Call(string method, Func<string, string> send)
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -51,7 +51,8 @@ namespace Suite.Tests
                 await server;
                 Assert.Equal("\"http://briveria.com/" + method + "\"", action);
                 Assert.Contains("<" + method + " xmlns=\"http://briveria.com/\">", request);
-                return (action, request, result);
+                Assert.Equal(Success, result);
+                return request;
             }
             finally
             {
@@ -62,40 +63,37 @@ namespace Suite.Tests
         [Fact]
         public async Task SaveAGDataSendsTheInstallTagAndReturnsTheReply()
         {
-            var call = await Call("SaveAGData", url => new AgService { Url = url }.SaveAGData("YOUR_SERVICE_KEY", "YOUR_PROJECT_KEY",
+            string request = await Call("SaveAGData", url => new AgService { Url = url }.SaveAGData("YOUR_SERVICE_KEY", "YOUR_PROJECT_KEY",
                 "4C4C4544-0042", "1.00.01", "0004", new DateTime(2026, 12, 18, 9, 30, 0), new DateTime(2026, 11, 2, 10, 20, 30),
                 "SN-77", "001A2B3C4D5E", "MotherBoard"));
 
-            Assert.Equal(Success, call.Result);
-            Assert.Contains("<UUID>4C4C4544-0042</UUID>", call.Request);
-            Assert.Contains("<Version>1.00.01</Version><Code>0004</Code>", call.Request);
-            Assert.Contains("<TagTime>2026-11-02T10:20:30</TagTime>", call.Request);
-            Assert.Contains("<SerialNumber>SN-77</SerialNumber><MAC>001A2B3C4D5E</MAC><ModelFamily>MotherBoard</ModelFamily>", call.Request);
+            Assert.Contains("<UUID>4C4C4544-0042</UUID>", request);
+            Assert.Contains("<Version>1.00.01</Version><Code>0004</Code>", request);
+            Assert.Contains("<TagTime>2026-11-02T10:20:30</TagTime>", request);
+            Assert.Contains("<SerialNumber>SN-77</SerialNumber><MAC>001A2B3C4D5E</MAC><ModelFamily>MotherBoard</ModelFamily>", request);
         }
 
         [Fact]
         public async Task SaveClientDataSendsTheDeclinedAnswerAndReturnsTheReply()
         {
-            var call = await Call("SaveClientData", url => new ClientService { Url = url }.SaveClientData("YOUR_PID", "YOUR_PASSWORD",
+            string request = await Call("SaveClientData", url => new ClientService { Url = url }.SaveClientData("YOUR_PID", "YOUR_PASSWORD",
                 "BSN-1234", "Notebook", "Model X", "Windows 10 Pro", "en-US", new DateTime(2026, 12, 18, 9, 30, 0), false));
 
-            Assert.Equal(Success, call.Result);
-            Assert.Contains("<PID>YOUR_PID</PID><PPW>YOUR_PASSWORD</PPW><MachineID>BSN-1234</MachineID><ModelFamily>Notebook</ModelFamily>", call.Request);
-            Assert.Contains("<ModelName>Model X</ModelName><OS>Windows 10 Pro</OS><Locale>en-US</Locale>", call.Request);
-            Assert.Contains("<ReturnStatus>false</ReturnStatus>", call.Request);
+            Assert.Contains("<PID>YOUR_PID</PID><PPW>YOUR_PASSWORD</PPW><MachineID>BSN-1234</MachineID><ModelFamily>Notebook</ModelFamily>", request);
+            Assert.Contains("<ModelName>Model X</ModelName><OS>Windows 10 Pro</OS><Locale>en-US</Locale>", request);
+            Assert.Contains("<ReturnStatus>false</ReturnStatus>", request);
         }
 
         [Fact]
         public async Task SaveSWDataEZSendsAMonthsUsageAndReturnsTheReply()
         {
             // The values that Upload reads from Log\Editor_2026-11.ini.
-            var call = await Call("SaveSWDataEZ", url => new MonitorService { Url = url }.SaveSWDataEZ("YOUR_PID", "YOUR_PASSWORD",
+            string request = await Call("SaveSWDataEZ", url => new MonitorService { Url = url }.SaveSWDataEZ("YOUR_PID", "YOUR_PASSWORD",
                 "BSN-1234", "Editor", "2.1.0", 12, 340, false, true, new DateTime(2026, 11, 1), 2, "", "7"));
 
-            Assert.Equal(Success, call.Result);
-            Assert.Contains("<MachineID>BSN-1234</MachineID><SWID>Editor</SWID><SWVersion>2.1.0</SWVersion>", call.Request);
-            Assert.Contains("<UseCount>12</UseCount><UseTimes>340</UseTimes><Initial>false</Initial><Remove>true</Remove>", call.Request);
-            Assert.Contains("<RecordMonth>2026-11-01T00:00:00</RecordMonth><Notice>2</Notice><MAC /><CheckCount>7</CheckCount>", call.Request);
+            Assert.Contains("<MachineID>BSN-1234</MachineID><SWID>Editor</SWID><SWVersion>2.1.0</SWVersion>", request);
+            Assert.Contains("<UseCount>12</UseCount><UseTimes>340</UseTimes><Initial>false</Initial><Remove>true</Remove>", request);
+            Assert.Contains("<RecordMonth>2026-11-01T00:00:00</RecordMonth><Notice>2</Notice><MAC /><CheckCount>7</CheckCount>", request);
         }
     }
 }
