@@ -241,7 +241,7 @@ namespace TalbeTec
                         foreach (ManagementObject _nMO in _nManagementObjects)
                         {
                             // Only the first board instance is used.
-                            _szSerialNumber = _nMO.Properties["SerialNumber"].Value.ToString();
+                            _szSerialNumber = Convert.ToString(_nMO.Properties["SerialNumber"].Value);
                             break;
                         }
                     }
@@ -253,7 +253,7 @@ namespace TalbeTec
                         {
                             // IdentifyingNumber is the system's own serial number as WMI reports
                             // it; only the first instance is used.
-                            _szSerialNumber = _nMO.Properties["IdentifyingNumber"].Value.ToString();
+                            _szSerialNumber = Convert.ToString(_nMO.Properties["IdentifyingNumber"].Value);
                             break;
                         }
                     }
@@ -299,17 +299,26 @@ namespace TalbeTec
                         string _szVersion = _OSzVersion.ToString();
                         OutputDebugString(_szVersion);
 
-                        //Sync Data
-                        AsANDAWebService.com.briveria.apservice.DTSoftUsage _szDTSoftUsage = new AsANDAWebService.com.briveria.apservice.DTSoftUsage();
-                        // A synchronous SOAP call that blocks the worker thread until the service
-                        // replies. It sends the two keys set at the top of the lambda, the UUID,
-                        // the version, a fixed code, the current local time, the tag time, the
-                        // serial, the MAC and the family label.
-                        string _szResult = _szDTSoftUsage.SaveAGData(_szKey, _szProjectKey, _szUUID, _szVersion, "0004", DateTime.Now, _DTagDT, _szSerialNumber, _szMAC, _szModelType0);
-                        OutputDebugString(_szResult);
+                        try
+                        {
+                            //Sync Data
+                            AsANDAWebService.com.briveria.apservice.DTSoftUsage _szDTSoftUsage = new AsANDAWebService.com.briveria.apservice.DTSoftUsage();
+                            // A synchronous SOAP call that blocks the worker thread until the service
+                            // replies. It sends the two keys set at the top of the lambda, the UUID,
+                            // the version, a fixed code, the current local time, the tag time, the
+                            // serial, the MAC and the family label.
+                            string _szResult = _szDTSoftUsage.SaveAGData(_szKey, _szProjectKey, _szUUID, _szVersion, "0004", DateTime.Now, _DTagDT, _szSerialNumber, _szMAC, _szModelType0);
+                            OutputDebugString(_szResult);
 
-                        //remove tag file
-                        File.Delete(_szTagPath);
+                            //remove tag file
+                            File.Delete(_szTagPath);
+                        }
+                        catch (Exception ex)
+                        {
+                            // The service could not be reached: the tag stays for the next run.
+                            OutputDebugString("AsANDAWebService Exception");
+                            OutputDebugString(ex.Message);
+                        }
                     }
                     // When the lambda returns, the last foreground thread ends and the process can
                     // exit after the earlier Shutdown.
