@@ -18,8 +18,9 @@ namespace IxreLin
         public static bool SMBiosRead()
         {
             Type1.Family = "";
-            RegistryKey SystemOptionsKey = Registry.LocalMachine.OpenSubKey("SYSTEM").OpenSubKey("CurrentControlSet").OpenSubKey("services").OpenSubKey("mssmbios").OpenSubKey("Data");
-            byte[] bData = (byte[])SystemOptionsKey.GetValue("SMBiosData");
+            byte[] bData;
+            using (RegistryKey SystemOptionsKey = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\services\mssmbios\Data"))
+                bData = (byte[])SystemOptionsKey?.GetValue("SMBiosData");
             int iTypeStart = 0;
             int iIndex = 8;
             {
@@ -40,6 +41,7 @@ namespace IxreLin
                 int TableLength = Convert.ToInt32((byte)bData[iTypeStart + 1]);
                 byte[] SMBTable = new byte[TableLength];
                 Array.Copy(bData, iTypeStart, SMBTable, 0, TableLength);
+                if (SMBTable[0] != 0) return -1;
                 int j = iTypeStart + TableLength;
                 while (j < bData.Length)
                 {
@@ -60,9 +62,9 @@ namespace IxreLin
                     }
                 }
                 strDatas.Add(Encoding.Default.GetString(strData.ToArray()));
-                Type0.BIOSVendor = strDatas[0];
-                Type0.BIOSVersion = strDatas[1];
-                Type0.BIOSReleaseDate = strDatas[2];
+                Type0.BIOSVendor = GetString(SMBTable, strDatas, 4);
+                Type0.BIOSVersion = GetString(SMBTable, strDatas, 5);
+                Type0.BIOSReleaseDate = GetString(SMBTable, strDatas, 8);
                 return j + 2;
             }
             catch (Exception)
@@ -79,6 +81,7 @@ namespace IxreLin
                 int TableLength = Convert.ToInt32((byte)bData[iTypeStart + 1]);
                 byte[] SMBTable = new byte[TableLength];
                 Array.Copy(bData, iTypeStart, SMBTable, 0, TableLength);
+                if (SMBTable[0] != 1) return -1;
                 int j = iTypeStart + TableLength;
                 while (j < bData.Length)
                 {
@@ -99,12 +102,12 @@ namespace IxreLin
                     }
                 }
                 strDatas.Add(Encoding.Default.GetString(strData.ToArray()));
-                Type1.Manufacturer = strDatas[0];
-                Type1.ProductName = strDatas[1];
-                Type1.Version = strDatas[2];
-                Type1.SerialNumber = strDatas[3];
-                Type1.SKUNumber = strDatas[4];
-                Type1.Family = strDatas[5];
+                Type1.Manufacturer = GetString(SMBTable, strDatas, 4);
+                Type1.ProductName = GetString(SMBTable, strDatas, 5);
+                Type1.Version = GetString(SMBTable, strDatas, 6);
+                Type1.SerialNumber = GetString(SMBTable, strDatas, 7);
+                Type1.SKUNumber = GetString(SMBTable, strDatas, 25);
+                Type1.Family = GetString(SMBTable, strDatas, 26);
                 
                 return j + 2;
             }
@@ -112,6 +115,14 @@ namespace IxreLin
             {
                 return -1;
             }
+        }
+
+        // A string field holds the 1-based number of its string after the formatted area; 0, or a
+        // field beyond the length of an older version's record, means that there is no string.
+        private static string GetString(byte[] SMBTable, List<string> strDatas, int iOffset)
+        {
+            if (iOffset >= SMBTable.Length || SMBTable[iOffset] == 0) return "";
+            return strDatas[SMBTable[iOffset] - 1];
         }
     }
 }

@@ -18,12 +18,9 @@ namespace TortaLix
         {
             Type1.Family = "";
             
-            RegistryKey mssmbiosBaseKey = Registry.LocalMachine.OpenSubKey("SYSTEM")
-                            .OpenSubKey("CurrentControlSet")
-                            .OpenSubKey("services")
-                            .OpenSubKey("mssmbios")
-                        .OpenSubKey("Data");
-            byte[] bData = (byte[])mssmbiosBaseKey.GetValue("SMBiosData");
+            byte[] bData;
+            using (RegistryKey mssmbiosBaseKey = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\services\mssmbios\Data"))
+                bData = (byte[])mssmbiosBaseKey?.GetValue("SMBiosData");
 
             int iTypeStart = 0;
             //第一个fff8之后开始读SMBIOS数据
@@ -47,6 +44,7 @@ namespace TortaLix
                 int iTypeLen = Convert.ToInt32(bData[iTypeStart + 1]);
                 byte[] bMatchHead = new byte[iTypeLen];
                 Array.Copy(bData, iTypeStart, bMatchHead, 0, iTypeLen);
+                if (bMatchHead[0] != 0) return -1;
 
                 int iEnd = iTypeStart + iTypeLen;
 
@@ -77,9 +75,9 @@ namespace TortaLix
                 lsTmp.Add(Encoding.Default.GetString(lbTmp.ToArray()));
 
                 
-                Type0.BIOSVendor = lsTmp[0];
-                Type0.BIOSVersion = lsTmp[1];
-                Type0.BIOSReleaseDate = lsTmp[2];
+                Type0.BIOSVendor = GetString(bMatchHead, lsTmp, 4);
+                Type0.BIOSVersion = GetString(bMatchHead, lsTmp, 5);
+                Type0.BIOSReleaseDate = GetString(bMatchHead, lsTmp, 8);
                 
                 return iEnd + 2;
             }
@@ -96,6 +94,7 @@ namespace TortaLix
                 int iTypeLen = Convert.ToInt32(bData[iTypeStart + 1]);
                 byte[] bMatchHead = new byte[iTypeLen];
                 Array.Copy(bData, iTypeStart, bMatchHead, 0, iTypeLen);
+                if (bMatchHead[0] != 1) return -1;
 
                 int iEnd = iTypeStart + iTypeLen;
 
@@ -124,18 +123,27 @@ namespace TortaLix
                 }
 
                 lsTmp.Add(Encoding.Default.GetString(lbTmp.ToArray()));
-                Type1.Manufacturer = lsTmp[0];
-                Type1.ProductName = lsTmp[1];
-                Type1.Version = lsTmp[2];
-                Type1.SerialNumber = lsTmp[3];
-                Type1.SKUNumber = lsTmp[4];
-                Type1.Family = lsTmp[5];
+                Type1.Manufacturer = GetString(bMatchHead, lsTmp, 4);
+                Type1.ProductName = GetString(bMatchHead, lsTmp, 5);
+                Type1.Version = GetString(bMatchHead, lsTmp, 6);
+                Type1.SerialNumber = GetString(bMatchHead, lsTmp, 7);
+                Type1.SKUNumber = GetString(bMatchHead, lsTmp, 25);
+                Type1.Family = GetString(bMatchHead, lsTmp, 26);
                 return iEnd + 2;
             }
             catch (Exception)
             {
                 return -1;
             }
+        }
+
+        // A string field holds the 1-based number of its string after the formatted area; 0, or a
+        // field beyond the length of an older version's record, means that there is no string.
+        private static string GetString(byte[] bMatchHead, List<string> lsTmp, int iOffset)
+        {
+            if (iOffset >= bMatchHead.Length || bMatchHead[iOffset] == 0)
+                return "";
+            return lsTmp[bMatchHead[iOffset] - 1];
         }
     }
 }

@@ -19,19 +19,26 @@ namespace Suite.Tests
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "Suite.Tests-registry"));
         }
 
-        private static byte[] Record(byte type, int length, params string[] strings)
+        private static readonly int[] BiosFields = { 4, 5, 8 };
+        private static readonly int[] SystemFields = { 4, 5, 6, 7, 25, 26 };
+
+        // Lays a record out as firmware does: each string field, at its offset in the formatted
+        // area, holds the 1-based number of its string, or 0 when the field (null here) has none.
+        private static byte[] Record(byte type, int length, int[] offsets, params string[] fields)
         {
             byte[] formatted = new byte[length];
             formatted[0] = type;
             formatted[1] = (byte)length;
-            for (int i = 0; i < strings.Length; i++) formatted[4 + i] = (byte)(i + 1);
-            return formatted.Concat(Encoding.ASCII.GetBytes(string.Join("\0", strings) + "\0\0")).ToArray();
+            for (int i = 0, n = 0; i < fields.Length; i++) if (fields[i] != null) formatted[offsets[i]] = (byte)++n;
+            return formatted.Concat(Encoding.ASCII.GetBytes(string.Join("\0", fields.Where(f => f != null)) + "\0\0")).ToArray();
         }
 
-        private static void WriteTable(params string[] systemStrings)
+        private static void WriteTable(params string[] systemStrings) => WriteTable(27, systemStrings);
+
+        private static void WriteTable(int systemLength, params string[] systemStrings)
         {
-            byte[] records = Record(0, 18, "American Megatrends Inc.", "1.20", "05/12/2020")
-                .Concat(Record(1, 27, systemStrings))
+            byte[] records = Record(0, 18, BiosFields, "American Megatrends Inc.", "1.20", "05/12/2020")
+                .Concat(Record(1, systemLength, SystemFields, systemStrings))
                 .Concat(new byte[] { 127, 4, 0, 0, 0, 0 }).ToArray();
             byte[] table = new byte[] { 0, 2, 8, 0 }.Concat(BitConverter.GetBytes(records.Length)).Concat(records).ToArray();
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SYSTEM\CurrentControlSet\services\mssmbios\Data"))
@@ -55,11 +62,33 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void SystemRecordCutShortFailsAndLeavesTheFamilyEmpty()
+        public void SystemStringsAreTakenByTheirNumbers()
+        {
+            // A blank serial and no SKU: the family is the fourth string.
+            WriteTable("Maker", "Model X", "1.0", null, null, "Notebook");
+            Assert.True(TortaLix.SMBiosReader.SMBiosRead());
+            Assert.Equal("", TortaLix.SMBiosReader.Type1.SerialNumber);
+            Assert.Equal("Notebook", TortaLix.SMBiosReader.Type1.Family);
+            Assert.True(IxreLin.SMBiosReader.SMBiosRead());
+            Assert.Equal("", IxreLin.SMBiosReader.Type1.SerialNumber);
+            Assert.Equal("Notebook", IxreLin.SMBiosReader.Type1.Family);
+
+            // A version 2.0 record, 8 bytes long, has four strings and no SKU or family field.
+            WriteTable(8, "Maker", "Model X", "1.0", "SN-77");
+            Assert.True(TortaLix.SMBiosReader.SMBiosRead());
+            Assert.Equal("SN-77", TortaLix.SMBiosReader.Type1.SerialNumber);
+            Assert.Equal("", TortaLix.SMBiosReader.Type1.Family);
+            Assert.True(IxreLin.SMBiosReader.SMBiosRead());
+            Assert.Equal("SN-77", IxreLin.SMBiosReader.Type1.SerialNumber);
+            Assert.Equal("", IxreLin.SMBiosReader.Type1.Family);
+        }
+
+        [Fact]
+        public void NoSMBiosKeyFailsAndLeavesTheFamilyEmpty()
         {
             WriteTable("Maker", "Model X", "1.0", "SN-77", "SKU-1", "Notebook");
             Assert.True(TortaLix.SMBiosReader.SMBiosRead() && IxreLin.SMBiosReader.SMBiosRead());
-            WriteTable("Maker", "Model X", "1.0");
+            Registry.LocalMachine.DeleteSubKeyTree(@"SYSTEM\CurrentControlSet\services\mssmbios");
 
             Assert.False(TortaLix.SMBiosReader.SMBiosRead());
             Assert.Equal("", TortaLix.SMBiosReader.Type1.Family);
