@@ -44,7 +44,7 @@ namespace IxreLin
                 string szSerialNumber = "";
                 foreach (ManagementObject mcBoard in new ManagementClass("Win32_BaseBoard").GetInstances())
                 {
-                    szSerialNumber = mcBoard.Properties["SerialNumber"].Value.ToString();
+                    szSerialNumber = Convert.ToString(mcBoard.Properties["SerialNumber"].Value);
                 }
 
                 SMBiosReader.SMBiosRead();

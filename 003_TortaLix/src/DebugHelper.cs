@@ -8,7 +8,7 @@ namespace TortaLix
 {
     class DebugHelper
     {
-        DebugHelper instance;
+        static DebugHelper instance;
         private string szCurrentPath;
 
         public DebugHelper()
@@ -17,7 +17,7 @@ namespace TortaLix
             szCurrentPath = System.IO.Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\DebugHelper.txt";
         }
 
-        public DebugHelper Instance()
+        public static DebugHelper Instance()
         {
             if (instance == null)
                 instance = new DebugHelper();

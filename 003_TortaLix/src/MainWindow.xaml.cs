@@ -74,7 +74,7 @@ namespace TortaLix
 
             foreach (ManagementObject mcBoard in moc)
             {
-                szSerialNumber = mcBoard.Properties["SerialNumber"].Value.ToString();
+                szSerialNumber = Convert.ToString(mcBoard.Properties["SerialNumber"].Value);
             }
             Debug.WriteLine("szSerialNumber :" + szSerialNumber);
             SMBiosReader.SMBiosRead();
@@ -452,10 +452,10 @@ namespace TortaLix
 
 
 
-                for (int i = 0; i < sArrayVersionA.Count(); i++)
+                for (int i = 0; i < Math.Max(sArrayVersionA.Count(), sArrayVersionB.Count()); i++)
                 {
-                    double dblCompareA = Convert.ToDouble( sArrayVersionA[i]);
-                    double dblCompareB = Convert.ToDouble( sArrayVersionB[i]);
+                    double dblCompareA = i < sArrayVersionA.Count() ? Convert.ToDouble( sArrayVersionA[i]) : 0;
+                    double dblCompareB = i < sArrayVersionB.Count() ? Convert.ToDouble( sArrayVersionB[i]) : 0;
 
                     if (dblCompareA > dblCompareB) return true;
                     else if (dblCompareA < dblCompareB) return false;
