@@ -61,26 +61,27 @@ namespace Suite.Tests
             Assert.Equal("Notebook", IxreLin.SMBiosReader.Type1.Family);
         }
 
+        // Both readers, 003's (shared with 001) and 002's, read the table that WriteTable left.
+        private static void AssertBothRead(string serialNumber, string family)
+        {
+            Assert.True(TortaLix.SMBiosReader.SMBiosRead());
+            Assert.Equal(serialNumber, TortaLix.SMBiosReader.Type1.SerialNumber);
+            Assert.Equal(family, TortaLix.SMBiosReader.Type1.Family);
+            Assert.True(IxreLin.SMBiosReader.SMBiosRead());
+            Assert.Equal(serialNumber, IxreLin.SMBiosReader.Type1.SerialNumber);
+            Assert.Equal(family, IxreLin.SMBiosReader.Type1.Family);
+        }
+
         [Fact]
         public void SystemStringsAreTakenByTheirNumbers()
         {
             // A blank serial and no SKU: the family is the fourth string.
             WriteTable("Maker", "Model X", "1.0", null, null, "Notebook");
-            Assert.True(TortaLix.SMBiosReader.SMBiosRead());
-            Assert.Equal("", TortaLix.SMBiosReader.Type1.SerialNumber);
-            Assert.Equal("Notebook", TortaLix.SMBiosReader.Type1.Family);
-            Assert.True(IxreLin.SMBiosReader.SMBiosRead());
-            Assert.Equal("", IxreLin.SMBiosReader.Type1.SerialNumber);
-            Assert.Equal("Notebook", IxreLin.SMBiosReader.Type1.Family);
+            AssertBothRead("", "Notebook");
 
             // A version 2.0 record, 8 bytes long, has four strings and no SKU or family field.
             WriteTable(8, "Maker", "Model X", "1.0", "SN-77");
-            Assert.True(TortaLix.SMBiosReader.SMBiosRead());
-            Assert.Equal("SN-77", TortaLix.SMBiosReader.Type1.SerialNumber);
-            Assert.Equal("", TortaLix.SMBiosReader.Type1.Family);
-            Assert.True(IxreLin.SMBiosReader.SMBiosRead());
-            Assert.Equal("SN-77", IxreLin.SMBiosReader.Type1.SerialNumber);
-            Assert.Equal("", IxreLin.SMBiosReader.Type1.Family);
+            AssertBothRead("SN-77", "");
         }
 
         [Fact]
