@@ -47,20 +47,6 @@ namespace Suite.Tests
             }
         }
 
-        [Fact]
-        public void ReadsTheBiosVendorAndTheSystemFamily()
-        {
-            WriteTable("Maker", "Model X", "1.0", "SN-77", "SKU-1", "Notebook");
-
-            Assert.True(TortaLix.SMBiosReader.SMBiosRead());
-            Assert.Equal("American Megatrends Inc.", TortaLix.SMBiosReader.Type0.BIOSVendor);
-            Assert.Equal("Notebook", TortaLix.SMBiosReader.Type1.Family);
-
-            Assert.True(IxreLin.SMBiosReader.SMBiosRead());
-            Assert.Equal("American Megatrends Inc.", IxreLin.SMBiosReader.Type0.BIOSVendor);
-            Assert.Equal("Notebook", IxreLin.SMBiosReader.Type1.Family);
-        }
-
         // Both readers, 003's (shared with 001) and 002's, read the table that WriteTable left.
         private static void AssertBothRead(string serialNumber, string family)
         {
@@ -70,6 +56,16 @@ namespace Suite.Tests
             Assert.True(IxreLin.SMBiosReader.SMBiosRead());
             Assert.Equal(serialNumber, IxreLin.SMBiosReader.Type1.SerialNumber);
             Assert.Equal(family, IxreLin.SMBiosReader.Type1.Family);
+        }
+
+        [Fact]
+        public void ReadsTheBiosVendorAndTheSystemFamily()
+        {
+            WriteTable("Maker", "Model X", "1.0", "SN-77", "SKU-1", "Notebook");
+
+            AssertBothRead("SN-77", "Notebook");
+            Assert.Equal("American Megatrends Inc.", TortaLix.SMBiosReader.Type0.BIOSVendor);
+            Assert.Equal("American Megatrends Inc.", IxreLin.SMBiosReader.Type0.BIOSVendor);
         }
 
         [Fact]
