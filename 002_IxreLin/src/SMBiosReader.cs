@@ -19,16 +19,12 @@ namespace IxreLin
         {
             Type1.Family = "";
             byte[] bData;
-            using (RegistryKey SystemOptionsKey = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\services\mssmbios\Data"))
-                bData = (byte[])SystemOptionsKey?.GetValue("SMBiosData");
+            using (RegistryKey mssmbiosDataKey = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\services\mssmbios\Data"))
+                bData = (byte[])mssmbiosDataKey?.GetValue("SMBiosData");
             int iTypeStart = 0;
-            int iIndex = 8;
-            {
-                if (iTypeStart != -1) iTypeStart = Type_0_Read(bData, iIndex);
-            }
-            {
-                if (iTypeStart != -1) iTypeStart = Type_1_Read(bData, iTypeStart);
-            }
+            int iTableStart = 8;
+            if (iTypeStart != -1) iTypeStart = Type_0_Read(bData, iTableStart);
+            if (iTypeStart != -1) iTypeStart = Type_1_Read(bData, iTypeStart);
             if (iTypeStart == -1) return false;
             else return true;
         }
@@ -38,14 +34,14 @@ namespace IxreLin
         {
             try
             {
-                int TableLength = Convert.ToInt32((byte)bData[iTypeStart + 1]);
+                int TableLength = Convert.ToInt32(bData[iTypeStart + 1]);
                 byte[] SMBTable = new byte[TableLength];
                 Array.Copy(bData, iTypeStart, SMBTable, 0, TableLength);
                 if (SMBTable[0] != 0) return -1;
                 int j = iTypeStart + TableLength;
                 while (j < bData.Length)
                 {
-                    if (bData[j] == (byte)0x00 && bData[j + 1] == (byte)0x00) break;
+                    if (bData[j] == 0x00 && bData[j + 1] == 0x00) break;
                     j++;
                 }
                 byte[] StructString = new byte[j - (iTypeStart + TableLength)];
@@ -78,14 +74,14 @@ namespace IxreLin
         {
             try
             {
-                int TableLength = Convert.ToInt32((byte)bData[iTypeStart + 1]);
+                int TableLength = Convert.ToInt32(bData[iTypeStart + 1]);
                 byte[] SMBTable = new byte[TableLength];
                 Array.Copy(bData, iTypeStart, SMBTable, 0, TableLength);
                 if (SMBTable[0] != 1) return -1;
                 int j = iTypeStart + TableLength;
                 while (j < bData.Length)
                 {
-                    if (bData[j] == (byte)0x00 && bData[j + 1] == (byte)0x00) break;
+                    if (bData[j] == 0x00 && bData[j + 1] == 0x00) break;
                     j++;
                 }
                 byte[] StructString = new byte[j - (iTypeStart + TableLength)];

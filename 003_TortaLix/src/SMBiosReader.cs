@@ -19,14 +19,14 @@ namespace TortaLix
             Type1.Family = "";
             
             byte[] bData;
-            using (RegistryKey mssmbiosBaseKey = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\services\mssmbios\Data"))
-                bData = (byte[])mssmbiosBaseKey?.GetValue("SMBiosData");
+            using (RegistryKey mssmbiosDataKey = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\services\mssmbios\Data"))
+                bData = (byte[])mssmbiosDataKey?.GetValue("SMBiosData");
 
             int iTypeStart = 0;
             //第一个fff8之后开始读SMBIOS数据
-            int iFirst8 = 8;
+            int iTableStart = 8;
             if (iTypeStart != -1)
-                iTypeStart = Type_0_Read(bData, iFirst8);
+                iTypeStart = Type_0_Read(bData, iTableStart);
             if (iTypeStart != -1)
                 iTypeStart = Type_1_Read(bData, iTypeStart);
             
