@@ -55,14 +55,14 @@ namespace ScheduleTaskHelper
 
             byte[] Sid = { 0x01, 0x02, 0x00, 0x00, 0x00, 0x00, 0x00, 0x05, 0x20, 0x00, 0x00, 0x00, 0x21, 0x02, 0x00, 0x00 };
 
-            int nErrorCode = 0;
+            int nErrorCode = NO_ERROR;
 
             if (!LookupAccountSid(null, Sid, sbName, ref nNameSize, sbDomain, ref nDomainSize, out eSidType))
             {
                 //Call GetLastError
                 nErrorCode = Marshal.GetLastWin32Error();
 
-                if (nErrorCode == (int)ERROR_INSUFFICIENT_BUFFER)
+                if (nErrorCode == ERROR_INSUFFICIENT_BUFFER)
                 {
 
                     sbName.EnsureCapacity((int)nNameSize);
@@ -81,7 +81,7 @@ namespace ScheduleTaskHelper
         {
             foreach (string arg in args)
             {
-                Debug.WriteLine(arg.ToString());
+                Debug.WriteLine(arg);
             }
 
             using (TaskService ts = new TaskService())
@@ -95,11 +95,11 @@ namespace ScheduleTaskHelper
 
                     if (args[0].Equals("-L") || args[0].Equals("-l"))
                     {
-                        string strTaskName = "BRIVERIA\\" + args[1].ToString();
+                        string strTaskName = "BRIVERIA\\" + args[1];
                         Task task = ts.GetTask(strTaskName);
                         if (task == null)
                         {
-                            string strTaskAction = args[2].ToString();
+                            string strTaskAction = args[2];
 
                             td.Triggers.Add(new LogonTrigger { Delay = TimeSpan.FromMinutes(1) });
                             td.Actions.Add(new ExecAction(strTaskAction, null, null));
@@ -111,11 +111,11 @@ namespace ScheduleTaskHelper
 
                     if (args[0].Equals("-C") || args[0].Equals("-c"))
                     {
-                        string strTaskName = "BRIVERIA\\" + args[1].ToString();
+                        string strTaskName = "BRIVERIA\\" + args[1];
                         Task task = ts.GetTask(strTaskName);
                         if (task == null)
                         {
-                            string strTaskAction = args[2].ToString();
+                            string strTaskAction = args[2];
 
                             td.Triggers.Add(new LogonTrigger { Delay = TimeSpan.FromMinutes(5) });
                             td.Actions.Add(new ExecAction(strTaskAction, "-c", null));
@@ -127,11 +127,11 @@ namespace ScheduleTaskHelper
                     }
                     else if (args[0].Equals("-N") || args[0].Equals("-n"))
                     {
-                        string strTaskName = "BRIVERIA\\" + args[1].ToString();
+                        string strTaskName = "BRIVERIA\\" + args[1];
                         Task task = ts.GetTask(strTaskName);
                         if (task == null)
                         {
-                            string strTaskAction = args[2].ToString();
+                            string strTaskAction = args[2];
 
                             td.Triggers.Add(new LogonTrigger { Delay = TimeSpan.FromMinutes(1) });
                             td.Actions.Add(new ExecAction(strTaskAction, null, null));
@@ -143,10 +143,10 @@ namespace ScheduleTaskHelper
                     }
                     else if (args[0].Equals("-S") || args[0].Equals("-s"))
                     {
-                        string strTaskName = "BRIVERIA\\" + args[1].ToString();
-                        string strTaskAction = args[2].ToString();
-                        Int16 nDays = Convert.ToInt16(args[3].ToString());
-                        Int32 nDelay = Convert.ToInt32(args[4].ToString());
+                        string strTaskName = "BRIVERIA\\" + args[1];
+                        string strTaskAction = args[2];
+                        Int16 nDays = Convert.ToInt16(args[3]);
+                        Int32 nDelay = Convert.ToInt32(args[4]);
 
                         td.Principal.GroupId = sGroupID;
                         td.Principal.RunLevel = TaskRunLevel.Highest;
@@ -167,7 +167,7 @@ namespace ScheduleTaskHelper
                     }
                     else if (args[0].Equals("-D") || args[0].Equals("-d"))
                     {
-                        string strTaskName = "BRIVERIA\\" + args[1].ToString();
+                        string strTaskName = "BRIVERIA\\" + args[1];
                         Task task = ts.GetTask(strTaskName);
                         if (task != null)
                         {
@@ -176,10 +176,10 @@ namespace ScheduleTaskHelper
                     }
                     else if (args[0].Equals("-M") || args[0].Equals("-m"))
                     {
-                        string strTaskName = "BRIVERIA\\" + args[1].ToString();
-                        string strTaskAction = args[2].ToString();
-                        int nYear = Convert.ToInt32(args[3].ToString());
-                        int nMonth = Convert.ToInt32(args[4].ToString());
+                        string strTaskName = "BRIVERIA\\" + args[1];
+                        string strTaskAction = args[2];
+                        int nYear = Convert.ToInt32(args[3]);
+                        int nMonth = Convert.ToInt32(args[4]);
 
                         td.Principal.GroupId = sGroupID;
                         td.Principal.RunLevel = TaskRunLevel.Highest;
