@@ -12,9 +12,9 @@ namespace TortaLix
         {
             try
             {
-                System.Diagnostics.Process currendProc = System.Diagnostics.Process.GetCurrentProcess();
+                System.Diagnostics.Process currentProc = System.Diagnostics.Process.GetCurrentProcess();
 
-                if (System.Diagnostics.Process.GetProcessesByName(currendProc.ProcessName,currendProc.MachineName).Length>1)
+                if (System.Diagnostics.Process.GetProcessesByName(currentProc.ProcessName,currentProc.MachineName).Length>1)
                     System.Environment.Exit(-1);
                 
             }

@@ -50,7 +50,7 @@ namespace TortaLix
 
         private DTSoftUsage _Service = new DTSoftUsage();
         string szCurrentPath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
-        string szSystemAppDataPaht = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
+        string szSystemAppDataPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
 
         string szFamily = "Motherboard";
         string szSerialNumber = "";
@@ -132,30 +132,28 @@ namespace TortaLix
                 xmlDoc.XmlResolver = null;
                 xmlDoc.Load(szIdxFilePath);
                 XmlNodeList xItems = xmlDoc.SelectNodes("//item");
-                string NodeName;
                 foreach (XmlNode xItem in xItems)
                 {
                     IdxAP idxAp = new IdxAP();
-                    idxAp.szName = xItem.Attributes["name"].Value.ToString();
+                    idxAp.szName = xItem.Attributes["name"].Value;
                     foreach (XmlElement childNode in xItem)
                     {
-                        NodeName = childNode.Name.ToString();
-                        switch (NodeName)
+                        switch (childNode.Name)
                         {
                             case _os:
-                                idxAp.szOS = childNode.InnerText.ToString();
+                                idxAp.szOS = childNode.InnerText;
                                 break;
                             case _ver:
-                                idxAp.szMinVersion = childNode.InnerText.ToString();
+                                idxAp.szMinVersion = childNode.InnerText;
                                 break;
                             case _3rd:
-                                idxAp.szIsThirdParty = childNode.InnerText.ToString();
+                                idxAp.szIsThirdParty = childNode.InnerText;
                                 break;
                             case _exe:
-                              idxAp.szExe = childNode.InnerText.ToString();
+                              idxAp.szExe = childNode.InnerText;
                                 break;
                             case _apname:
-                                idxAp.szAPname = childNode.InnerText.ToString();
+                                idxAp.szAPname = childNode.InnerText;
                                 break;
                         }
                     }
@@ -225,9 +223,8 @@ namespace TortaLix
 
                             int year = Convert.ToInt32(sArrayDash[0]);
                             int month = Convert.ToInt32(sArrayDash[1]);
-                            string szFileName = szINIPath;
                             string szNextFileName = szName+ "_" + DateTime.Now.Year + "-" + DateTime.Now.Month + ".ini";
-                            Upload(szFileName, szNextFileName , szName, year, month);
+                            Upload(szINIPath, szNextFileName , szName, year, month);
                         }
                     }
                 }
@@ -344,9 +341,9 @@ namespace TortaLix
                 DateTime recordTime = new DateTime(iYear, Month, 1);
                 if( szVersion != "" )
                 {
-                    Debug.WriteLine("Upload : " + szSerialNumber.ToString() + " || "
-                        + szAPName.ToString() + " || "
-                        + szVersion.ToString() + " || "
+                    Debug.WriteLine("Upload : " + szSerialNumber + " || "
+                        + szAPName + " || "
+                        + szVersion + " || "
                         + iUseCount.ToString());
 
                      string szResult = _Service.SaveSWDataEZ(
