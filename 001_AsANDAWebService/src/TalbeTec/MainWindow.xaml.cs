@@ -219,17 +219,17 @@ namespace TalbeTec
                     // This is called before Family is read. Family decides the serial source below
                     // and is also the last argument to SaveAGData.
                     SMBiosReader.SMBiosRead();
-                    string _szModelType0 = SMBiosReader.Type1.Family;
-                    OutputDebugString(_szModelType0);
+                    string _szModelFamily = SMBiosReader.Type1.Family;
+                    OutputDebugString(_szModelFamily);
                     // An empty family, a null one, or the "To be filled by O.E.M." placeholder
                     // (compared case-insensitively) means the firmware names no family. The label
                     // "MotherBoard" is then sent instead, and the serial comes from
                     // Win32_BaseBoard.
-                    if (0 == String.Compare(_szModelType0, "") || null == _szModelType0 || 0 == String.Compare(_szModelType0, "To be filled by O.E.M.", true))
+                    if (0 == String.Compare(_szModelFamily, "") || null == _szModelFamily || 0 == String.Compare(_szModelFamily, "To be filled by O.E.M.", true))
                     {
                         _bIsUseMBSerial = true;
-                        _szModelType0 = "MotherBoard";
-                        OutputDebugString(_szModelType0);
+                        _szModelFamily = "MotherBoard";
+                        OutputDebugString(_szModelFamily);
                     }
 
                     // Serial Number
@@ -278,7 +278,7 @@ namespace TalbeTec
                     if (File.Exists(_szTagPath))
                     {
                         //tag
-                        int nMouth = GetPrivateProfileInt("Main", "TagM", 1, _szTagPath);
+                        int nMonth = GetPrivateProfileInt("Main", "TagM", 1, _szTagPath);
                         int nDay = GetPrivateProfileInt("Main", "TagD", 1, _szTagPath);
                         int nYear = GetPrivateProfileInt("Main", "TagY", 1601, _szTagPath);
                         int nHour = GetPrivateProfileInt("Main", "TagH", 0, _szTagPath);
@@ -288,7 +288,7 @@ namespace TalbeTec
                         // without time keys still gives a valid DateTime. Values out of range,
                         // such as TagM=13, make this constructor throw, which ends the thread
                         // before the upload.
-                        DateTime _DTagDT = new DateTime(nYear, nMouth, nDay, nHour, nMin, nSecond);
+                        DateTime _DTagDT = new DateTime(nYear, nMonth, nDay, nHour, nMin, nSecond);
                         OutputDebugString(_DTagDT.ToString());
 
                         //Version
@@ -307,7 +307,7 @@ namespace TalbeTec
                             // replies. It sends the two keys set at the top of the lambda, the UUID,
                             // the version, a fixed code, the current local time, the tag time, the
                             // serial, the MAC and the family label.
-                            string _szResult = _szDTSoftUsage.SaveAGData(_szKey, _szProjectKey, _szUUID, _szVersion, "0004", DateTime.Now, _DTagDT, _szSerialNumber, _szMAC, _szModelType0);
+                            string _szResult = _szDTSoftUsage.SaveAGData(_szKey, _szProjectKey, _szUUID, _szVersion, "0004", DateTime.Now, _DTagDT, _szSerialNumber, _szMAC, _szModelFamily);
                             OutputDebugString(_szResult);
 
                             //remove tag file
