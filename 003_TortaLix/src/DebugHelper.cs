@@ -9,12 +9,12 @@ namespace TortaLix
     class DebugHelper
     {
         static DebugHelper instance;
-        private string szCurrentPath;
+        private string szLogFilePath;
 
         public DebugHelper()
         {
             //Log路径属性设定。
-            szCurrentPath = System.IO.Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\DebugHelper.txt";
+            szLogFilePath = System.IO.Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\DebugHelper.txt";
         }
 
         public static DebugHelper Instance()
@@ -26,7 +26,7 @@ namespace TortaLix
 
         public void WriteDebugString(string debugString)
         {
-            StreamWriter sw = new StreamWriter(szCurrentPath, true);
+            StreamWriter sw = new StreamWriter(szLogFilePath, true);
             sw.WriteLine(GetNowTime() +  " " +debugString);
             sw.Dispose();
         }
